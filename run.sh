@@ -22,4 +22,13 @@ case "${1:-test}" in
   test)
     if [ -d tests ]; then dotnet test tests; fi
     ;;
+  start)
+    port=${PORT:-8080}
+    fastcgi_port=$((port + 1))
+    fastcgi-mono-server4 --applications=/:"$PWD/src" --socket=tcp:127.0.0.1:$fastcgi_port &
+    trap 'kill $!' EXIT
+    sed -e "s|SRC_DIR|$PWD/src|" -e "s|FASTCGI_PORT|$fastcgi_port|" -e "s|PORT|$port|" nginx.conf > /tmp/tellera-nginx.conf
+    echo "serving on http://127.0.0.1:$port/"
+    nginx -c /tmp/tellera-nginx.conf
+    ;;
 esac

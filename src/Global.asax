@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="tellera.buyer.WebApiApplication" Language="C#" %>
