@@ -71,9 +71,10 @@ namespace tellera.buyer.tests
         [Fact]
         public void BuyerInvoiceWaitsForAnchorSupplierApproval()
         {
-            JObject added = AddInvoice("Buyer", "buyertoken");
+            JObject added = AddInvoice("Buyer", "buyertoken", @"Gate 3\");
             Assert.True((bool)added["status"]);
             Assert.Equal("Bharat K Traders", (string)added["buyer_name"]);
+            Assert.Equal(@"Gate 3\", new dbconn().GetExecuteScalar("select destination from asm_trn_tsupplierinvoice where invoice_gid='" + added["message"] + "'"));
 
             JObject values = Get("BuyMstInvoice/AnchorSupplierApprovalSummary");
             JToken invoice = values["anchorrsupplierinvoice"].Single(item => (string)item["invoice_gid"] == (string)added["message"]);
@@ -165,6 +166,7 @@ namespace tellera.buyer.tests
         public void GetDonuChartCountCountsInvoicesAndAvailableAmount()
         {
             JObject values = Get("buyerdashboard/GetDonuChartCount?institution_gid=TINS1&anchorsupplier_gid=TANC1");
+            Assert.True((bool)values["status"]);
             Assert.Equal("1", (string)values["inspending"]);
             Assert.Equal("0", (string)values["insApproved"]);
             Assert.Equal("30000.00", (string)values["totaldisbursementamount"]);
@@ -189,7 +191,9 @@ namespace tellera.buyer.tests
         [Fact]
         public void GetEmployeenameGivesTheBuyersName()
         {
-            Assert.Equal("Bharat Traders", (string)Get("BuyerProfile/GetEmployeename")["buyer_name"]);
+            JObject values = Get("BuyerProfile/GetEmployeename");
+            Assert.True((bool)values["status"]);
+            Assert.Equal("Bharat Traders", (string)values["buyer_name"]);
         }
 
         [Fact]

@@ -417,12 +417,13 @@ namespace tellera.buyer.DataAccess
                 var strvalue = values.invoice_amount.Replace(",", "");
                 msSQL = "insert into asm_trn_tsupplierinvoice( invoice_gid, institution_gid, institution_name, anchorsupplier_name, anchorsupplier_gid, buyer_name, buyer_gid, sub_limit ,supplierinvoice_refno,anchorsupplier2tag_gid," +
                 "supplierinvoice_amount, supplierinvoice_date,invoiceuploadedby,status,anchorsupplierapprove,buyerapprove,destination,dispatched,termsofdelivery,created_by, created_date) " +
-                 " values('" + msGetGid + "','" + SqlText(values.institution_gid) + "','" + values.institution_name.Replace("'", "''") + "','" + values.anchorsupplier_name.Replace("'", "''") + "','" + SqlText(values.anchorsupplier_gid) + "'," +
-                 "'" + values.buyer_name.Replace("'", "''") + "','" + SqlText(values.buyer_gid) + "','" + SqlText(values.sub_limit) + "','" + values.invoiceref_no.Replace("'", "''") + "','" + SqlText(values.anchorsupplier2tag_gid) + "'," +
-                 "'" + strvalue.Replace("'", "''") + "', STR_TO_DATE('" + values.invoice_date.Replace("'", "''") + "', '%d-%m-%Y')," +
-                 "'" + SqlText(values.invoicetype) + "','Pending','" + values.anchorsupplierapprove + "','" + values.buyerapprove + "','" + values.destination.Replace("'", "''") + "'," +
-                 "'" + values.dispatched.Replace("'", "''") + "','" + values.termsofdelivery.Replace("'", "''") + "','" + SqlText(created_by) + "', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')";
-                mnResult = objdbconn.ExecuteNonQuerySQL(msSQL);
+                 " values('" + msGetGid + "','" + SqlText(values.institution_gid) + "',?,?,'" + SqlText(values.anchorsupplier_gid) + "'," +
+                 "?,'" + SqlText(values.buyer_gid) + "','" + SqlText(values.sub_limit) + "',?,'" + SqlText(values.anchorsupplier2tag_gid) + "'," +
+                 "?, STR_TO_DATE(?, '%d-%m-%Y')," +
+                 "'" + SqlText(values.invoicetype) + "','Pending','" + values.anchorsupplierapprove + "','" + values.buyerapprove + "',?," +
+                 "?,?,'" + SqlText(created_by) + "', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')";
+                mnResult = objdbconn.ExecuteNonQuerySQL(msSQL, values.institution_name, values.anchorsupplier_name, values.buyer_name, values.invoiceref_no,
+                    strvalue, values.invoice_date, values.destination, values.dispatched, values.termsofdelivery);
                 if (mnResult != 0)
                 {
                     if (values.invoicetype == "Buyer")

@@ -43,11 +43,17 @@ namespace tellera.utilities.Functions
             }
         }
 
-        public int ExecuteNonQuerySQL(string msSQL)
+        // Each ? in msSQL takes the next of lsvalues, in order. A null value throws, so that a missing field fails the statement.
+        public int ExecuteNonQuerySQL(string msSQL, params string[] lsvalues)
         {
             using (OdbcConnection objODBCconnection = GetConnection())
             {
-                return new OdbcCommand(msSQL, objODBCconnection).ExecuteNonQuery();
+                OdbcCommand objODBCcommand = new OdbcCommand(msSQL, objODBCconnection);
+                foreach (string lsvalue in lsvalues)
+                {
+                    objODBCcommand.Parameters.AddWithValue("?", lsvalue ?? throw new ArgumentNullException(nameof(lsvalues)));
+                }
+                return objODBCcommand.ExecuteNonQuery();
             }
         }
 

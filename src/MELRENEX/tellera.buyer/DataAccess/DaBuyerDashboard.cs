@@ -114,6 +114,7 @@ namespace tellera.buyer.DataAccess
                 double sublimit = Double.Parse(values.sub_limit) - Double.Parse(values.totaldisbursementamount) + Double.Parse(values.totalrepaymentamount);
 
                 values.available_amount = (sublimit - (Double.Parse(suppliertotalamount))).ToString();
+                values.status = true;
             }
 
 

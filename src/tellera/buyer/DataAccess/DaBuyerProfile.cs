@@ -59,7 +59,7 @@ namespace tellera.buyer.DataAccess
                     values.buyer_name = objODBCDatareader["buyer_name"].ToString();
                 }
                 objODBCDatareader.Close();
-                objmdlresult.status = true;
+                values.status = true;
             }
             catch (Exception ex)
             {
@@ -169,6 +169,7 @@ namespace tellera.buyer.DataAccess
                         }
                     }
 
+                    values.status = true;
 
                 }
                 catch (Exception ex)
@@ -179,7 +180,6 @@ namespace tellera.buyer.DataAccess
                     values.status = false;
                 }
                 dt_levelone.Dispose();
-                values.status = true;
             }
             else
             {
