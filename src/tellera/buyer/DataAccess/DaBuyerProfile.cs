@@ -47,7 +47,6 @@ namespace tellera.buyer.DataAccess
         //Employee name
         public void DaGetEmployeename(string buyer_gid, MdlBuyerProfile values)
         {
-            result objmdlresult = new result();
             try
             {
                 msSQL = "select buyer_name from bsb_mst_tanchorsuppliertagbuyer where buyer_gid ='" + EscapeSqlValue(buyer_gid) + "'";
