@@ -13,7 +13,7 @@ namespace tellera.buyer.Controllers
     [Authorize]
     public class BuyerDashboardController : ApiController
     {
-        DaBuyerDashboard objbuyeronboard = new DaBuyerDashboard();
+        DaBuyerDashboard objbuyerdashboard = new DaBuyerDashboard();
         session_values Objgetgid = new session_values();
         logintoken getsessionvalues = new logintoken();
 
@@ -25,7 +25,7 @@ namespace tellera.buyer.Controllers
             MdlBuyerDashboard values = new MdlBuyerDashboard();
 
             getsessionvalues = Objgetgid.gettokenvalueactualbuyer(bearer_token);
-            objbuyeronboard.DaGetinstitutionlist(getsessionvalues.buyer_gid, values);
+            objbuyerdashboard.DaGetinstitutionlist(getsessionvalues.buyer_gid, values);
 
             return Request.CreateResponse(System.Net.HttpStatusCode.OK, values);
         }
@@ -39,7 +39,7 @@ namespace tellera.buyer.Controllers
             MdlBuyerDashboard values = new MdlBuyerDashboard();
 
             getsessionvalues = Objgetgid.gettokenvalueactualbuyer(bearer_token);
-            objbuyeronboard.DaGetDonuChartCount(getsessionvalues.buyer_gid, institution_gid, anchorsupplier_gid, values);
+            objbuyerdashboard.DaGetDonuChartCount(getsessionvalues.buyer_gid, institution_gid, anchorsupplier_gid, values);
 
             return Request.CreateResponse(System.Net.HttpStatusCode.OK, values);
         }
@@ -52,7 +52,7 @@ namespace tellera.buyer.Controllers
             MdlBuyerDashboard values = new MdlBuyerDashboard();
 
             getsessionvalues = Objgetgid.gettokenvalueactualbuyer(bearer_token);
-            objbuyeronboard.DaGetanchorsupplier(getsessionvalues.buyer_gid, institution_gid, values);
+            objbuyerdashboard.DaGetanchorsupplier(getsessionvalues.buyer_gid, institution_gid, values);
 
             return Request.CreateResponse(System.Net.HttpStatusCode.OK, values);
         }
@@ -66,7 +66,7 @@ namespace tellera.buyer.Controllers
             MdlBuyerDashboard values = new MdlBuyerDashboard();
 
             getsessionvalues = Objgetgid.gettokenvalueactualbuyer(bearer_token);
-            objbuyeronboard.Getanchorsupplierqueryfrominstitution(getsessionvalues.buyer_gid, institution_gid, anchorsupplier_gid, values);
+            objbuyerdashboard.Getanchorsupplierqueryfrominstitution(getsessionvalues.buyer_gid, institution_gid, anchorsupplier_gid, values);
 
             return Request.CreateResponse(System.Net.HttpStatusCode.OK, values);
         }
