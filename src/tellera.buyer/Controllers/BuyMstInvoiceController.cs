@@ -135,7 +135,7 @@ namespace tellera.buyer.Controllers
         
         [ActionName("BuyerReport")]
         [HttpGet]
-        public HttpResponseMessage SupplierReport()
+        public HttpResponseMessage BuyerReport()
         {
             string bearer_token = Request.Headers.GetValues("Authorization").FirstOrDefault();
 
