@@ -188,13 +188,13 @@ namespace tellera.buyer.DataAccess
         }
 
         // buyer profile check
-        public void Daprofilecheck(MdlBuyerProfile objMdlDesignation, string buyer_gid)
+        public void Daprofilecheck(MdlBuyerProfile values, string buyer_gid)
         {
             try
             {
                 msSQL = "select contact_type from bsb_mst_tcontact where contact_gid='" + EscapeSqlValue(buyer_gid) + "'";
-                objMdlDesignation.contact_type = objdbconn.GetExecuteScalar(msSQL, "");
-                objMdlDesignation.status = true;
+                values.contact_type = objdbconn.GetExecuteScalar(msSQL, "");
+                values.status = true;
 
             }
             catch (Exception ex)
@@ -202,7 +202,7 @@ namespace tellera.buyer.DataAccess
                 string strline = "*******Date*****" + DateTime.Now.ToString("yyyy - MM - dd HH:mm:ss") + " ***********DataAccess: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " *********** ******** " + msSQL + " ******** " + ex.Message.ToString() + " ***********";
                 objdbconn.LogForAudit(strline, "BUY");
                 ex.StackTrace.ToString();
-                objMdlDesignation.status = false;
+                values.status = false;
             }
         }
 
