@@ -124,7 +124,7 @@ namespace tellera.buyer.DataAccess
                                             {
                                                 menu_ind_up_second = "fa fa-angle-up";
                                                 menu_ind_down_second = "fa fa-angle-down";
-                                                sub2menu_list = fourth_level.SelectMany(group => @group).Select(row => new sys_sub2menu { text = row.module_name, sref = row.sref }).ToList();
+                                                sub2menu_list = fourth_level.SelectMany(group => group).Select(row => new sys_sub2menu { text = row.module_name, sref = row.sref }).ToList();
                                             }
 
                                             sub1menu_list.Add(new sys_sub1menu
