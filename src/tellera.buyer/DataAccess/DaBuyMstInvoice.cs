@@ -345,12 +345,12 @@ namespace tellera.buyer.DataAccess
                     objODBCDatareader.Close();
                 }
                 msSQL = " select COALESCE(sum(supplierinvoice_amount),0) as totalamount from asm_trn_tsupplierinvoice where anchorsupplier2tag_gid='" + anchorsupplier2tag_gid + "' and status <> 'Rejected' and status <> 'Approved'";
-                string approvedamount = objdbconn.GetExecuteScalar(msSQL);
+                string suppliertotalamount = objdbconn.GetExecuteScalar(msSQL);
 
                 msSQL = " select COALESCE(sum(supplierinvoice_amount),0) as totalamount from asm_trn_tsupplierinvoice where anchorsupplier2tag_gid='" + anchorsupplier2tag_gid + "' and  status='Approved' and disbursementflag is null";
-                string rejectedamount = objdbconn.GetExecuteScalar(msSQL);
+                string approvedtotalamount = objdbconn.GetExecuteScalar(msSQL);
 
-                approvedamount = (Double.Parse(approvedamount) + Double.Parse(rejectedamount)).ToString();
+                suppliertotalamount = (Double.Parse(suppliertotalamount) + Double.Parse(approvedtotalamount)).ToString();
 
                 msSQL = " select anchorsupplier_gid,buyer_gid,institution_gid from  bsb_mst_tanchorsuppliertagbuyer  where anchorsupplier2tag_gid='" + anchorsupplier2tag_gid + "'";
                 objODBCDatareader = objdbconn.GetDataReader(msSQL);
@@ -373,7 +373,7 @@ namespace tellera.buyer.DataAccess
                 string repayment_amount = objdbconn.GetExecuteScalar(msSQL);
 
                 Double subLimit = Double.Parse(objcontact.sub_limit) - Double.Parse(disbursement_amount) + Double.Parse(repayment_amount);
-                objcontact.available_amount = (subLimit - Double.Parse(approvedamount)).ToString();
+                objcontact.available_amount = (subLimit - Double.Parse(suppliertotalamount)).ToString();
 
             }
             catch (Exception objException)
