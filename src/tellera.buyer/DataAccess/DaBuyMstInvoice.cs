@@ -414,7 +414,7 @@ namespace tellera.buyer.DataAccess
                     values.anchorsupplierapprove = "Approved";
                 }
                 msGetGid = objcmnfunctions.GetMasterGID("ADSU");
-                var strvalue = values.invoice_amount.Replace(",", "");
+                var lsinvoice_amount = values.invoice_amount.Replace(",", "");
                 msSQL = "insert into asm_trn_tsupplierinvoice( invoice_gid, institution_gid, institution_name, anchorsupplier_name, anchorsupplier_gid, buyer_name, buyer_gid, sub_limit ,supplierinvoice_refno,anchorsupplier2tag_gid," +
                 "supplierinvoice_amount, supplierinvoice_date,invoiceuploadedby,status,anchorsupplierapprove,buyerapprove,destination,dispatched,termsofdelivery,created_by, created_date) " +
                  " values('" + msGetGid + "','" + SqlText(values.institution_gid) + "',?,?,'" + SqlText(values.anchorsupplier_gid) + "'," +
@@ -423,7 +423,7 @@ namespace tellera.buyer.DataAccess
                  "'" + SqlText(values.invoicetype) + "','Pending','" + values.anchorsupplierapprove + "','" + values.buyerapprove + "',?," +
                  "?,?,'" + SqlText(created_by) + "', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')";
                 mnResult = objdbconn.ExecuteNonQuerySQL(msSQL, values.institution_name, values.anchorsupplier_name, values.buyer_name, values.invoiceref_no,
-                    strvalue, values.invoice_date, values.destination, values.dispatched, values.termsofdelivery);
+                    lsinvoice_amount, values.invoice_date, values.destination, values.dispatched, values.termsofdelivery);
                 if (mnResult != 0)
                 {
                     if (values.invoicetype == "Buyer")
