@@ -34,19 +34,19 @@ namespace tellera.buyer.DataAccess
             {
                 msSQL = "select distinct a.institution_gid,b.lgltrade_name,b.status  from bsb_mst_tanchorsuppliertagbuyer a left join bsb_mst_tinstitution b on b.institution_gid=a.institution_gid where a.buyer_gid='" + SqlEscape(buyer_gid) + "' ";
                 dt_datatable = objdbconn.GetDataTable(msSQL);
-                List<buyer_list> getModuleList = new List<buyer_list>();
+                List<buyer_list> result = new List<buyer_list>();
                 if (dt_datatable != null && dt_datatable.Rows.Count != 0)
                 {
                     foreach (DataRow dr in dt_datatable.Rows)
                     {
-                        getModuleList.Add(new buyer_list
+                        result.Add(new buyer_list
                         {
                             lgltrade_name = dr["lgltrade_name"].ToString(),
                             institution_gid = dr["institution_gid"].ToString(),
                             status = dr["status"].ToString()
                         });
                     }
-                    values.buyer_list = getModuleList;
+                    values.buyer_list = result;
                 }
                 dt_datatable.Dispose();
                 values.status = true;
@@ -135,18 +135,18 @@ namespace tellera.buyer.DataAccess
                 msSQL = " select distinct b.lgltrade_name,a.anchorsupplier_gid from bsb_mst_tanchorsuppliertagbuyer a " +
                     "  left join bsb_mst_tanchorsupplier b on a.anchorsupplier_gid=b.anchorsupplier_gid  where a.institution_gid='" + SqlEscape(institution_gid) + "' and a.buyer_gid='" + SqlEscape(buyer_gid) + "' and b.lgltrade_name is not null";
                 dt_datatable = objdbconn.GetDataTable(msSQL);
-                List<anchorsupplier> getModuleList = new List<anchorsupplier>();
+                List<anchorsupplier> result = new List<anchorsupplier>();
                 if (dt_datatable != null && dt_datatable.Rows.Count != 0)
                 {
                     foreach (DataRow dr in dt_datatable.Rows)
                     {
-                        getModuleList.Add(new anchorsupplier
+                        result.Add(new anchorsupplier
                         {
                             lgltrade_name = dr["lgltrade_name"].ToString(),
                             anchorsupplier_gid = dr["anchorsupplier_gid"].ToString()
                         });
                     }
-                    values.anchorsupplier = getModuleList;
+                    values.anchorsupplier = result;
                 }
                 dt_datatable.Dispose();
                 values.status = true;
@@ -176,17 +176,17 @@ namespace tellera.buyer.DataAccess
                     "  AND b.buyer_gid = '" + SqlEscape(buyer_gid) + "' " +
                     "GROUP BY a.invoiceapproval_gid";
                 dt_datatable = objdbconn.GetDataTable(msSQL);
-                List<anchorsupplier> getModuleList = new List<anchorsupplier>();
+                List<anchorsupplier> result = new List<anchorsupplier>();
                 if (dt_datatable != null && dt_datatable.Rows.Count != 0)
                 {
                     foreach (DataRow dr in dt_datatable.Rows)
                     {
-                        getModuleList.Add(new anchorsupplier
+                        result.Add(new anchorsupplier
                         {
                             supplierinvoice_refno = dr["supplierinvoice_refno"].ToString(),
                         });
                     }
-                    values.anchorsupplier = getModuleList;
+                    values.anchorsupplier = result;
                 }
                 dt_datatable.Dispose();
                 values.status = true;
