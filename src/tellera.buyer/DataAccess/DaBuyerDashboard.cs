@@ -56,7 +56,7 @@ namespace tellera.buyer.DataAccess
                 string strline = "*******Date*****" + DateTime.Now.ToString("yyyy - MM - dd HH:mm:ss") + " ***********" + "DataAccess: "
                                + System.Reflection.MethodBase.GetCurrentMethod().Name + " *********** " + "******** " + msSQL + " ******** " + ex.Message.ToString() + " ***********";
                 objdbconn.LogForAudit(strline, "BUY");
-                string stacktrace = ex.StackTrace.ToString();
+                ex.StackTrace.ToString();
                 values.status = false;
             }
         }
@@ -123,7 +123,7 @@ namespace tellera.buyer.DataAccess
                 string strline = "*******Date*****" + DateTime.Now.ToString("yyyy - MM - dd HH:mm:ss") + " ***********" + "DataAccess: "
                                + System.Reflection.MethodBase.GetCurrentMethod().Name + " *********** " + "******** " + msSQL + " ******** " + ex.Message.ToString() + " ***********";
                 objdbconn.LogForAudit(strline, "BUY");
-                string stacktrace = ex.StackTrace.ToString();
+                ex.StackTrace.ToString();
                 values.status = false;
             }
         }
@@ -156,7 +156,7 @@ namespace tellera.buyer.DataAccess
                 string strline = "*******Date*****" + DateTime.Now.ToString("yyyy - MM - dd HH:mm:ss") + " ***********" + "DataAccess: "
                                + System.Reflection.MethodBase.GetCurrentMethod().Name + " *********** " + "******** " + msSQL + " ******** " + ex.Message.ToString() + " ***********";
                 objdbconn.LogForAudit(strline, "BUY");
-                string stacktrace = ex.StackTrace.ToString();
+                ex.StackTrace.ToString();
                 values.status = false;
             }
         }
@@ -196,7 +196,7 @@ namespace tellera.buyer.DataAccess
                 string strline = "*******Date*****" + DateTime.Now.ToString("yyyy - MM - dd HH:mm:ss") + " ***********" + "DataAccess: "
                                + System.Reflection.MethodBase.GetCurrentMethod().Name + " *********** " + "******** " + msSQL + " ******** " + ex.Message.ToString() + " ***********";
                 objdbconn.LogForAudit(strline, "BUY");
-                string stacktrace = ex.StackTrace.ToString();
+                ex.StackTrace.ToString();
                 values.status = false;
             }
         }
