@@ -30,7 +30,7 @@ namespace tellera.buyer.Controllers
             return Request.CreateResponse(System.Net.HttpStatusCode.OK, values);
         }
 
-        //Get count for invoicy
+        //Get count for invoices
         [ActionName("GetDonuChartCount")]
         [HttpGet]
         public HttpResponseMessage GetDonuChartCount(string institution_gid, string anchorsupplier_gid)
